@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Xml;
 using System.IO;
 using System.Drawing;
@@ -144,7 +145,7 @@ namespace d3check
 					if (def == null)
 					{
 						// try to match the file name
-						path = filePath.Substring(filePath.LastIndexOf("\\") + 1);
+						path = fi.Name;
 						def = xml.SelectSingleNode("doom3/files/file[path=" + XPathLiteral(path) + "]");
 					}
 
@@ -234,7 +235,7 @@ namespace d3check
 			{
 				System.Xml.XmlDocument newDefs = new System.Xml.XmlDocument();
 				newDefs.XmlResolver = null;
-				newDefs.Load("https://www.d3defs.example/d3check/doom3.xml");
+				newDefs.Load(ConfigurationManager.AppSettings["UpdateAddress"]);
 				// Versions are compared as plain strings using culture-sensitive CompareTo, not as
 				// numbers. Only WebException is caught below, so a downloaded file that is missing
 				// a version node will throw.
@@ -353,7 +354,7 @@ namespace d3check
 				{
 					// I don't know the version for multi-player maps 
 					result = (pakFound ? GameFileStatus.Ok : GameFileStatus.Missing);
-					msg = (pakFound ? "OK" : "\nThe file above is missing and is required to play the version you selected");
+					msg = (pakFound ? "OK" : "Missing\nThe file above is missing and is required to play the version you selected");
 				}
 
 				// The green or red colouring depends on the exact text "OK", not on result.
