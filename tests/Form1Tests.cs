@@ -193,7 +193,7 @@ namespace d3check.Tests
 				Func<string, TreeNode> node = delegate (string path) { return tree.Nodes.Find(InstallPath(path), true)[0]; };
 
 				// 12 files, 2 folders and the install folder itself
-				Assert.Equal(15, Get<TreeView>(form, "tvwFolders").GetNodeCount(true));
+				Assert.Equal(15, tree.GetNodeCount(true));
 				Assert.Equal("Old data\n\nReleased in: Old release", node(@"base\pak000.pk4").ToolTipText);
 				Assert.Equal("Client program\n\nReleased in: New release", node("Doom3.exe").ToolTipText);
 				Assert.Equal("Settings", node(@"base\DoomConfig.cfg").ToolTipText);
