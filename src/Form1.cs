@@ -237,20 +237,20 @@ namespace d3check
 				newDefs.XmlResolver = null;
 				newDefs.Load(ConfigurationManager.AppSettings["UpdateAddress"]);
 				// Versions are compared as plain strings using culture-sensitive CompareTo, not as
-				// numbers. Only WebException is caught below, so a downloaded file that is missing
-				// a version node will throw.
+				// numbers.
 				if (newDefs.SelectSingleNode("/doom3/version").InnerText.CompareTo(xml.SelectSingleNode("/doom3/version").InnerText) > 0)
 					if (MessageBox.Show("An updated version of the Doom 3 Pak definition file is available.\n\nDo you want to use the new version?", "Update Available", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 					{
 						xml = newDefs;
 						// The accepted download is saved locally, so it is the file picked up at
-						// the next start.
+						// the next start. Where the folder can't be written, it is used for this run only.
 						xml.Save("d3check.xml");
 					}
 			}
-			catch (System.Net.WebException)
+			catch (Exception)
 			{
-				// no internet connection available to check for updated xml file
+				// no internet connection available to check for updated xml file, a download that
+				// is not a definitions file, or a folder the accepted file can't be saved to
 			}
 		}
 
@@ -320,6 +320,7 @@ namespace d3check
 						// note below explains it.
 						if (!pakFound && !fileExists)
 						{
+							result = GameFileStatus.Missing;
 							msg = "Missing\nThe file above is missing and is required to play the version you selected";
 						}
 					}

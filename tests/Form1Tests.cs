@@ -127,16 +127,23 @@ namespace d3check.Tests
 			using (HttpListener server = new HttpListener())
 			using (Timer answer = new Timer())
 			{
-				// serves the newer file once at the address of the test's App.config
-				server.Prefixes.Add("http://127.0.0.1:8642/");
-				server.Start();
-				server.BeginGetContext(delegate (IAsyncResult ar)
+				// serves a page that is no definitions file, then the newer file, at the address
+				// of the test's App.config
+				string served = "Not found";
+				AsyncCallback serve = null;
+				serve = delegate (IAsyncResult ar)
 				{
 					HttpListenerContext context = server.EndGetContext(ar);
-					byte[] body = Encoding.UTF8.GetBytes(newer);
+					string page = served;
+					if (page != newer)
+						server.BeginGetContext(serve, null);
+					byte[] body = Encoding.UTF8.GetBytes(page);
 					context.Response.OutputStream.Write(body, 0, body.Length);
 					context.Response.Close();
-				}, null);
+				};
+				server.Prefixes.Add("http://127.0.0.1:8642/");
+				server.Start();
+				server.BeginGetContext(serve, null);
 
 				// answers Yes to the question once it is open
 				bool asked = false;
@@ -152,6 +159,11 @@ namespace d3check.Tests
 						}
 				};
 				answer.Start();
+
+				// the program starts on the definitions it has
+				using (Form1 form = new Form1())
+					Assert.Equal(3, Get<ComboBox>(form, "cboPackages").Items.Count);
+				served = newer;
 
 				using (Form1 form = new Form1())
 				{
