@@ -233,7 +233,7 @@ namespace d3check
 
 			try
 			{
-				System.Xml.XmlDocument newDefs = new System.Xml.XmlDocument();
+				XmlDocument newDefs = new XmlDocument();
 				newDefs.XmlResolver = null;
 				newDefs.Load(ConfigurationManager.AppSettings["UpdateAddress"]);
 				// Versions are compared as plain strings using culture-sensitive CompareTo, not as
@@ -408,7 +408,7 @@ namespace d3check
 				// spmp is a bit mask. Bit 0 enables single player, and bit 1 enables both
 				// dedicated server and multiplayer. For example, 3 enables all three options and 2
 				// disables single player.
-				int spmp = System.Convert.ToInt32(package.SelectSingleNode("spmp").InnerText);
+				int spmp = Convert.ToInt32(package.SelectSingleNode("spmp").InnerText);
 				// enable only the installation types (server, client, single) that are valid based on the selected package
 				radioSingle.Enabled = (spmp & (1 << 0)) == (1 << 0);
 				radioServer.Enabled = radioClient.Enabled = (spmp & (1 << 1)) == (1 << 1);
