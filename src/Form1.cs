@@ -117,8 +117,8 @@ namespace d3check
 				FileInfo fi = new FileInfo(filePath);
 				LocalFile lf = new LocalFile(fi, rootLen);
 
-				TreeNode subFolder = parent.Nodes.Add(filePath, fi.Name);
-				subFolder.Tag = lf.relativePath;
+				TreeNode fileNode = parent.Nodes.Add(filePath, fi.Name);
+				fileNode.Tag = lf.relativePath;
 
 				// fileList is used to make sure all the files in the folder tree have been 'seen'
 				fileList.Add(lf.relativePath, lf);
@@ -189,7 +189,7 @@ namespace d3check
 				}
 				else
 				{
-					subFolder.ForeColor = Color.Gray;
+					fileNode.ForeColor = Color.Gray;
 				}
 
 				if (!found && lf.IsPak())
@@ -197,16 +197,16 @@ namespace d3check
 					tooltip += "\n\nChecksum: " + lf.Checksum();
 				}
 
-				subFolder.ToolTipText = tooltip;
+				fileNode.ToolTipText = tooltip;
 			}
 
 			// Files are added before subfolders, so in the tree each folder lists its files first
 			// and then its child folders.
-			foreach (string subFolders in Directory.GetDirectories(folder))
+			foreach (string subFolder in Directory.GetDirectories(folder))
 			{
-				DirectoryInfo di = new DirectoryInfo(subFolders);
-				TreeNode subNode = parent.Nodes.Add(subFolders, di.Name);
-				ScanFolder(subFolders, subNode);
+				DirectoryInfo di = new DirectoryInfo(subFolder);
+				TreeNode subNode = parent.Nodes.Add(subFolder, di.Name);
+				ScanFolder(subFolder, subNode);
 			}
 		}
 
