@@ -288,12 +288,12 @@ namespace d3check
 
 				if (checksumNode != null)
 				{
-					string pakefileChecksum = checksumNode.InnerText;
+					string pakFileChecksum = checksumNode.InnerText;
 					string localFileChecksum = pakFound ? lf.Checksum() : "";
 					// This is true when any local pak, under any name or folder, has the expected
 					// checksum.
-					bool fileExists = checksumList.ContainsKey(pakefileChecksum);
-					bool okFile = pakefileChecksum == localFileChecksum;
+					bool fileExists = checksumList.ContainsKey(pakFileChecksum);
+					bool okFile = pakFileChecksum == localFileChecksum;
 					if (okFile)
 						msg = "OK";
 					else
@@ -331,7 +331,7 @@ namespace d3check
 						foreach (KeyValuePair<string, LocalFile> kvp in fileList)
 						{
 							LocalFile lf2 = kvp.Value;
-							if (lf2.Checksum() == pakefileChecksum && lf2.relativePath != path)
+							if (lf2.Checksum() == pakFileChecksum && lf2.relativePath != path)
 							{
 								bool wrongFolder = !path.StartsWith(lf2.folder);
 								bool wrongName = !path.EndsWith(lf2.name);
