@@ -586,7 +586,6 @@ namespace d3check
 								lf.seen = true;
 
 								XmlNode apiNode = xml.SelectSingleNode("/doom3/files/file[checksum='" + lf.Checksum() + "']/api");
-								XmlNode map = xml.SelectSingleNode("/doom3/files/file[checksum='" + lf.Checksum() + "']/map");	// Could be an unknown map
 								string apiText = apiNode != null ? apiNode.InnerText : "";
 								if (!foundExtra)
 								{
