@@ -13,8 +13,8 @@ using Xunit;
 namespace d3check.Tests
 {
 	/// <summary>
-	/// Drives the real Form1, one test a job, in a new current folder that holds the test's own
-	/// definitions file (d3check.xml) and an install folder of files of fixed content.
+	/// Drives the real Form1, one test for each thing it offers, in a new current folder that holds
+	/// the test's own definitions file (d3check.xml) and an install folder of files of fixed content.
 	/// </summary>
 	public class Form1Tests : IDisposable
 	{
